@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no members and nothing in this file refers to it.
+/// </summary>
+public class oldscript {
+
+}
