@@ -20,7 +20,7 @@ public class PlayerTests
 	}
 
 	// Runs the player on the commands, as a new process would, with prefs holding the given lines
-	// ("i" or "s", key and value, tab-separated), and gives what it printed.
+	// ("i" or "s", key and value, tab-separated), and gives what it printed, then the prefs file.
 	static string Play( string commands, string prefs = "", string location = "0", string platform = "Android", string screen = "640x960", string wwwBase = null )
 	{
 		string file = Path.GetTempFileName();
@@ -36,6 +36,7 @@ public class PlayerTests
 		Console.SetOut( output );
 		try{
 			Player.Run( new StringReader( commands.Replace( "; ", "\n" ) ) );
+			output.Write( "prefs file:\n" + File.ReadAllText( file ) );
 		}
 		finally{
 			Console.SetOut( console );
@@ -136,7 +137,8 @@ public class PlayerTests
 		InOrder( output, "tap: btnSearch is disabled", "listItem(Clone): item 0, text \"All\"", "listItem(Clone): item 1, text \"Clark NV\"", "tap: btnSearch is disabled",
 			"logEventWithParameters(search, state=Nevada, county=Clark NV, name=, crime=DUI)", "level: mainScene",
 			"selected.county = Clark NV", "selected.crime = DUI", "selected.imagesOnly = 1", "selected.state = Nevada", "validSearch = 1",
-			"btnState: button, text \"Nevada\"", "btnCounty: button, text \"Clark NV\"", "tglImages: toggle 1", "level: mainScene" );
+			"btnState: button, text \"Nevada\"", "btnCounty: button, text \"Clark NV\"", "tglImages: toggle 1", "level: mainScene",
+			"prefs file:", "s\tselected.county\tClark NV" );
 	}
 
 	[Fact]
