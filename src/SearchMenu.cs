@@ -132,7 +132,7 @@ public class SearchMenu : MonoBehaviour {
 			// poll a fresh request.
 			if (loc.Keys.Count == 0) {
 				Log.d("Location download failed: " + locations.error);
-				locations = new WWW("http://data.example/justice/searchparams.php");
+				locations = new WWW("http://data.example/justice/searchparams2.php");
 			} else {
 				loading = false;
 				

@@ -43,6 +43,11 @@ public class ServiceManager : MonoBehaviour
     
     void Start() 
 	{
+		// A reloaded scene's copy goes, so only the first host stays.
+		if (instance != null && instance != this) {
+			Destroy (this.gameObject);
+			return;
+		}
 		DontDestroyOnLoad (this.gameObject);
 
 		instance = this;

@@ -9,16 +9,16 @@ public class SplashMenu : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Active GPS skips the settings check. A value is treated as unset only when saved as exactly
-	/// empty, since the null default never equals it.
+	/// Active GPS skips the settings check. A state or county that was never saved, or was saved
+	/// empty, leads to the settings screen.
 	/// </summary>
 	private void OnSplashClosed()
 	{
 		if (LocationManager.GPSActive()) {
 			Application.LoadLevel ("searchScene");
 		}
-		else if (StateManager.loadStateString("settings.userState", null) == string.Empty ||
-		    StateManager.loadStateString("settings.userCounty", null) == string.Empty) {
+		else if (StateManager.loadStateString("settings.userState", string.Empty) == string.Empty ||
+		    StateManager.loadStateString("settings.userCounty", string.Empty) == string.Empty) {
 			Application.LoadLevel ("settingsScene");
 		}
 		else {

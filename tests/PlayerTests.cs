@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using Xunit;
 
 // Each job typed into the player, as a user would, on the server replacement's data.
@@ -21,7 +24,7 @@ public class PlayerTests
 
 	// Runs the player on the commands, as a new process would, with prefs holding the given lines
 	// ("i" or "s", key and value, tab-separated), and gives what it printed, then the prefs file.
-	static string Play( string commands, string prefs = "", string location = "0", string platform = "Android", string screen = "640x960", string wwwBase = null )
+	static string Play( string commands, string prefs = "", string location = "1", string platform = "Android", string screen = "640x960", string wwwBase = null )
 	{
 		string file = Path.GetTempFileName();
 		File.WriteAllText( file, prefs.Replace( ' ', '\t' ) );
@@ -66,11 +69,13 @@ public class PlayerTests
 	}
 
 	[Theory]
-	[InlineData( "0", "settingsScene" )]
-	[InlineData( "1", "searchScene" )]
-	public void SplashGoesToSettingsOnlyWhenASavedPlaceIsEmptyAndLocationIsOff( string location, string level )
+	[InlineData( "", "0", "settingsScene" )]
+	[InlineData( "s settings.userCounty ", "0", "settingsScene" )]
+	[InlineData( "", "1", "searchScene" )]
+	[InlineData( "s settings.userState Ohio\ns settings.userCounty Summit", "0", "searchScene" )]
+	public void SplashGoesToSettingsOnlyWhenAPlaceIsUnsetOrEmptyAndLocationIsOff( string prefs, string location, string level )
 	{
-		Assert.Contains( "level: " + level, Play( "wait 3", "s settings.userCounty ", location ) );
+		Assert.Contains( "level: " + level, Play( "wait 3", prefs, location ) );
 	}
 
 	[Fact]
@@ -87,7 +92,7 @@ public class PlayerTests
 	[Fact]
 	public void ServiceManagerStartsOnceAndShowsTheSplashAdOnResumeUnlessHidden()
 	{
-		string output = Play( "wait 3; load settingsScene; load searchScene; wait 0.3; resume; show; resume; show", "i ad.hideSplashAd 1", location: "1" );
+		string output = Play( "wait 3; load settingsScene; load searchScene; wait 0.3; resume; show; resume; show", "i ad.hideSplashAd 1" );
 		string[] shows = output.Split( "SplashAdManager\n" );
 		foreach( string once in new[] { "SocialManager.init()", "Loading Favorites", "Input.location.Start()" } ){
 			Assert.Equal( output.IndexOf( once ), output.LastIndexOf( once ) );
@@ -115,7 +120,7 @@ public class PlayerTests
 	public void SettingsSavesStateThenCountyAndDoneGoesToSearch()
 	{
 		string output = Play( "wait 3; tap btnSettings; wait 0.2; tap btnDone; tap btnState; pick 1; tap btnCounty; pick 2; show; tap btnDone; prefs; "
-			+ "wait 0.2; load settingsScene; wait 0.2; show; tap btnState; pick 0; prefs; key escape", location: "1" );
+			+ "wait 0.2; load settingsScene; wait 0.2; show; tap btnState; pick 0; prefs; key escape" );
 		InOrder( output, "level: settingsScene", "tap: no btnDone on the screen", "btnDone: button", "btnState: button, text \"Ohio\"", "btnCounty: button, text \"Summit\"",
 			"txtError: renderer off", "Input.location.Stop()", "Input.location.Start()", "level: searchScene", "settings.userCounty = Summit", "settings.userState = Ohio",
 			"level: settingsScene", "btnState: button, text \"Ohio\"", "btnCounty: button, text \"Summit\"",
@@ -125,8 +130,19 @@ public class PlayerTests
 	[Fact]
 	public void SettingsAndSearchRetryWhileTheDownloadFails()
 	{
-		string output = Play( "wait 3; wait 0.3; show; tap btnSettings; wait 0.3; show", wwwBase: "http://127.0.0.1:1" );
+		// A server that is down: it notes the first line of each request and closes without an answer.
+		TcpListener down = new TcpListener( IPAddress.Loopback, 0 );
+		down.Start();
+		ConcurrentQueue<string> asked = new ConcurrentQueue<string>();
+		new Thread( () => {
+			while( true ){
+				using( TcpClient client = down.AcceptTcpClient() ) asked.Enqueue( new StreamReader( client.GetStream() ).ReadLine() );
+			}
+		} ) { IsBackground = true }.Start();
+		string output = Play( "wait 3; wait 0.3; show; tap btnSettings; wait 0.3; show", wwwBase: "http://" + down.LocalEndpoint );
 		InOrder( output, "level: searchScene", "Location download failed", "btnState: button disabled", "imgLoading: renderer on", "level: settingsScene", "Location download failed", "imgLoading: renderer on" );
+		// Each retry asks what the first download asked.
+		Assert.Equal( new[] { "GET /justice/locations.php HTTP/1.1", "GET /justice/searchparams2.php HTTP/1.1" }, asked.Distinct().OrderBy( line => line ) );
 	}
 
 	[Fact]
