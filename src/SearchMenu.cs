@@ -232,7 +232,7 @@ public class SearchMenu : MonoBehaviour {
 	
 	public void OnStateSelected() {
 		IUIListObject itm = listSelection.GetComponent<UIScrollList>().SelectedItem;
-		int index = (int)itm.Index;
+		int index = itm.Index;
 		// Choosing the same state again just closes the panel and keeps the county choice.
 		if (index != currentState) {
 			Debug.Log("OnStateSelected: " + index);
@@ -249,7 +249,7 @@ public class SearchMenu : MonoBehaviour {
 	
 	public void OnCountySelected() {
 		IUIListObject itm = listSelection.GetComponent<UIScrollList>().SelectedItem;
-		int index = (int)itm.Index;
+		int index = itm.Index;
 		if (index != currentCounty) {
 			Debug.Log("OnCountySelected: " + index);
 			
@@ -263,7 +263,7 @@ public class SearchMenu : MonoBehaviour {
 	
 	public void OnCrimeSelected() {
 		IUIListObject itm = listSelection.GetComponent<UIScrollList>().SelectedItem;
-		int index = (int)itm.Index;
+		int index = itm.Index;
 		if (index != currentCrime) {
 			Debug.Log("OnCrimeSelected: " + index);
 			

@@ -59,7 +59,7 @@ public class SearchMenuScript : MonoBehaviour {
 	void OnGUI() {
 		
 		// change camera position
-		float aspectRatio = (float)Screen.width/(float)Screen.height;
+		float aspectRatio = (float)Screen.width/Screen.height;
 		// Below a 2:3 aspect the camera moves back in proportion to how much narrower it is: at
 		// 0.5 it sits near -24 instead of -16.
 		float cameraZ = (aspectRatio < 2f/3f) ? 
@@ -125,7 +125,7 @@ public class SearchMenuScript : MonoBehaviour {
 		}
 		
 		// Calculate scaling factor with screen height
-		float scale = Screen.height / (float)480;
+		float scale = Screen.height / 480f;
 		
 		// Calculate positions
 		float searchLabelY = Screen.height/2 + 120f * scale;

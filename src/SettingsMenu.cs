@@ -42,7 +42,7 @@ public class SettingsMenu : MonoBehaviour
 	{
 		int b = StateManager.loadStateInt ("settings.push", 0);
 
-		((btnPush.GetComponent<UIStateToggleBtn> () as UIStateToggleBtn)).SetState (b);
+		btnPush.GetComponent<UIStateToggleBtn> ().SetState (b);
 		
 		txtError.renderer.enabled = false;
 		
