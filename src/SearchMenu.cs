@@ -100,7 +100,6 @@ public class SearchMenu : MonoBehaviour {
 			TinyXmlReader reader = new TinyXmlReader(locations.text);
 			loc = new Dictionary<string, Dictionary<string, ArrayList>>();
 			string state = null;
-			string county = null;
 			string post = null;
 			
 			crimes.Clear();
@@ -121,7 +120,7 @@ public class SearchMenu : MonoBehaviour {
 						// "All" is added first, so it is always county index 0.
 						loc[state].Add("All", null);
 					} else if (reader.tagName == "c") {
-						loc[state].Add(county = (reader.content.Trim() + " " + post), new ArrayList());
+						loc[state].Add(reader.content.Trim() + " " + post, new ArrayList());
 					} else if (reader.tagName == "ct") {
                         crimes.Add(reader.content.Trim());
 					}

@@ -119,7 +119,6 @@ public class SearchMenuScript : MonoBehaviour {
 				
 				// loading is cleared only on success, so an empty reply makes later frames retry
 				// with a new request.
-				state = null;
 				loading = false;
 			}
 		}

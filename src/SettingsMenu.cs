@@ -87,7 +87,7 @@ public class SettingsMenu : MonoBehaviour
 						loc.Add( curState=xml.content.Trim(), new Dictionary<string, ArrayList>() );
 					}
 					else if (xml.tagName == "county"){
-						loc[curState].Add( curCounty=xml.content.Trim(), new ArrayList() );
+						loc[curState].Add( xml.content.Trim(), new ArrayList() );
 					}
 				}
 			}

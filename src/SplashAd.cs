@@ -24,7 +24,7 @@ public class SplashAd : MonoBehaviour
 		adPage.GetComponent<AdPage>().ShowAd();
 		// Hidden until OnAdLoaded reveals it.
 		adPage.renderer.enabled = false;
-		adPage.GetComponent<AdPage>().OnLoadedListener = OnAdLoaded;;
+		adPage.GetComponent<AdPage>().OnLoadedListener = OnAdLoaded;
 		
 		closed = false;
 		
