@@ -187,20 +187,20 @@ public class SearchMenuScript : MonoBehaviour {
 		if (newCounty != currentCounty) {
 			currentCounty = newCounty;
 			// Reset City to 0
-			comboCity.SetSelectedItemIndex(currentCity = (0));
+			comboCity.SetSelectedItemIndex(currentCity = 0);
 			if (currentCounty == 0) {
 				cityList = new GUIContent[] {new GUIContent("Select a county...")};
 			} else {
 				string state = stateList[currentState].text;
-				string county2 = countyList[currentCounty].text;
+				string county = countyList[currentCounty].text;
 
 				// Init city list box
 				int cityListCount = 0;
 				// Sized for the prompt plus every city of this county.
-				cityList = new GUIContent[loc[state][county2].Count + 1];
+				cityList = new GUIContent[loc[state][county].Count + 1];
 				cityList[cityListCount++] = new GUIContent("Select a city...");
-				foreach(string city2 in loc[state][county2]) {
-					cityList[cityListCount++] = new GUIContent(city2);
+				foreach(string city in loc[state][county]) {
+					cityList[cityListCount++] = new GUIContent(city);
 				}
 			}
 		}
@@ -222,14 +222,14 @@ public class SearchMenuScript : MonoBehaviour {
 				cityList = countyList = new GUIContent[] {new GUIContent("Select a state...")};
 				
 			} else {
-				string state2 = stateList[newState].text;
+				string state = stateList[newState].text;
 				
 				// Init county list box
 				int countyListCount = 0;
-				countyList = new GUIContent[loc[state2].Keys.Count + 1];
+				countyList = new GUIContent[loc[state].Keys.Count + 1];
 				countyList[countyListCount++] = new GUIContent("Select a county...");
-				foreach(string county2 in loc[state2].Keys) {
-					countyList[countyListCount++] = new GUIContent(county2);
+				foreach(string county in loc[state].Keys) {
+					countyList[countyListCount++] = new GUIContent(county);
 				}
 				cityList = new GUIContent[] {new GUIContent("Select a city...")};
 			}

@@ -40,9 +40,9 @@ public class SettingsMenu : MonoBehaviour
 
 	void Start()
 	{
-		int b = StateManager.loadStateInt ("settings.push", 0);
+		int push = StateManager.loadStateInt ("settings.push", 0);
 
-		btnPush.GetComponent<UIStateToggleBtn> ().SetState (b);
+		btnPush.GetComponent<UIStateToggleBtn> ().SetState (push);
 		
 		txtError.renderer.enabled = false;
 		
