@@ -39,7 +39,7 @@ public class MessageBox
 		
 		// Changes the style passed in, and the caller sees those changes.
 		style.alignment = TextAnchor.MiddleCenter;
-		style.normal.textColor = new Color( 1, 1, 1, 1 );
+		style.normal.textColor = Color.white;
 		style.wordWrap = true;
 		
 		GUI.Label( new Rect( x, y, w, rect.height - h * 1.5f ), message, style );
